@@ -798,9 +798,9 @@ namespace Words
                 }
             }
 
-            // This runs after the end-game path too, so the label's completed count is replaced by
-            // CurrentLevel.
-            _levelNumber.SetNumber(GameStorage.Instance.CurrentLevel);
+            // Only when a word was loaded: the end-game label keeps the count of solved words.
+            if (wordInfo != null && !String.IsNullOrEmpty(wordInfo.Word))
+                _levelNumber.SetNumber(GameStorage.Instance.CurrentLevel);
 
 
             _blockedNext = false;
