@@ -4,6 +4,7 @@
 //   back      the back key, handed to the game; then a frame
 //   wait S    S seconds pass, on the wall clock too, in frames of 1/60 s
 using System;
+using System.Diagnostics;
 using System.Threading;
 using cocos2d;
 
@@ -35,9 +36,10 @@ namespace Device
                 }
                 else if (words.Length == 2 && words[0] == "wait")
                 {
-                    for (var i = 0; i < Math.Round(float.Parse(words[1]) / Frame); i++)
+                    var clock = Stopwatch.StartNew();
+                    for (var i = 1; i <= Math.Round(float.Parse(words[1]) / Frame); i++)
                     {
-                        Thread.Sleep(1000 / 60);
+                        Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0, i * Frame - clock.Elapsed.TotalSeconds)));
                         director.mainLoop(Frame);
                     }
                 }

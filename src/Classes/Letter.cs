@@ -8,33 +8,19 @@ namespace Words.Classes
     /// A slot of the word. It holds the tile whose letter it shows; a tap on a filled slot raises
     /// Touched, unless a hint revealed it (Inserted).
     /// </summary>
-    public class Letter : TouchSprite<Letter>
+    public class Letter : LetterSprite<Letter>
     {
-        private CCLabelTTF _label;
-
-        public char Char { get; private set; }
         public LetterButton Button { get; set; }
         public bool Inserted { get; set; }
 
-        public Letter()
+        public Letter() : base(Images.Letter)
         {
-            initWithFile(Images.Letter);
-            _label = CCLabelTTF.labelWithString("", contentSize, CCTextAlignment.Center, "Arial45Bold", 45, Microsoft.Xna.Framework.Color.White);
-            _label.position = new CCPoint(contentSize.width / 2, contentSize.height / 2);
-            addChild(_label);
-        }
-
-        public void SetLetter(char letter)
-        {
-            Char = letter;
-            _label.setString(letter.ToString());
         }
 
         public void Clear()
         {
-            Char = default(char);
+            SetLetter(default(char));
             Button = null;
-            _label.setString("");
         }
 
         public void Blink()

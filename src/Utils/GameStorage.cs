@@ -49,7 +49,7 @@ namespace Words.Utils
             get
             {
                 return _instance ?? (_instance = new GameStorage(Path.Combine(
-                    Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Words", "progress.json")));
+                    Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Words", "progress.json")));
             }
             set { _instance = value; }
         }

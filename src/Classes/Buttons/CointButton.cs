@@ -16,11 +16,14 @@ namespace Words.Classes.Buttons
             addChild(_label);
         }
 
-        /// <summary>Shows the new count with a jump.</summary>
+        /// <summary>Shows the new count with a jump; a jump that starts before the last one ends still lands in place.</summary>
         public void SetCointAnim(int coints)
         {
+            var place = new CCPoint(contentSize.width / 2, contentSize.height / 2);
             _label.setString(coints.ToString());
-            _label.runAction(CCJumpBy.actionWithDuration(0.3f, CCPoint.Zero, 15, 1));
+            _label.runAction(CCSequence.actions(
+                CCMoveTo.actionWithDuration(0.15f, new CCPoint(place.x, place.y + 15)),
+                CCMoveTo.actionWithDuration(0.15f, place)));
         }
     }
 }
