@@ -36,8 +36,9 @@ namespace Device
                 }
                 else if (words.Length == 2 && words[0] == "wait")
                 {
+                    var frames = Math.Round(float.Parse(words[1]) / Frame);
                     var clock = Stopwatch.StartNew();
-                    for (var i = 1; i <= Math.Round(float.Parse(words[1]) / Frame); i++)
+                    for (var i = 1; i <= frames; i++)
                     {
                         Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0, i * Frame - clock.Elapsed.TotalSeconds)));
                         director.mainLoop(Frame);

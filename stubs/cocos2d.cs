@@ -52,9 +52,8 @@ namespace cocos2d
 
         public void addChild(CCNode child, int z)
         {
-            child.zOrder = z;
             child.parent = this;
-            children.Insert(children.Count(c => c.zOrder <= z), child);
+            insert(child, z);
             if (isRunning) child.onEnter();
         }
 
@@ -69,6 +68,12 @@ namespace cocos2d
         public void reorderChild(CCNode child, int z)
         {
             children.Remove(child);
+            insert(child, z);
+        }
+
+        /// <summary>After every child of the same or a lower z, so it is drawn above them.</summary>
+        private void insert(CCNode child, int z)
+        {
             child.zOrder = z;
             children.Insert(children.Count(c => c.zOrder <= z), child);
         }
