@@ -450,8 +450,11 @@ namespace Words
             // For each position in the word, keep the first visible tile with that letter. Tiles
             // whose letter is not in the word at all are marked on the way. Duplicate letters each
             // keep their own tile, because kept tiles are skipped.
+            // A slot revealed by a hint keeps the tile it holds, so its position is skipped.
             for (int i = 0; i < _levelWord.Length; i++)
             {
+                if (_letters[i].Inserted)
+                    continue;
                 foreach (var item in _letterButtons)
                 {
                     if (item.visible && !removed.Contains(item) && !finded.Contains(item))
@@ -830,11 +833,13 @@ namespace Words
             {
                 // The flag is cleared at once, so entering the scene again before the 1.6 s delay
                 // ends can't give a second bonus.
+                // The bonus is added at once too, so leaving before the delay loses none; only the
+                // counter waits.
                 GameStorage.Instance.NeedDailyBonus = false;
+                GameStorage.Instance.AppendDialyBonus();
                 runAction(CCSequence.actions(CCDelayTime.actionWithDuration(1.6f),
                     CCCallFunc.actionWithTarget(this, (SEL_CallFunc)(() =>
                         {
-                            GameStorage.Instance.AppendDialyBonus();
                             UpdateButtonCoint();
                         }))));
             }

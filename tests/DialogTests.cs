@@ -36,6 +36,13 @@ namespace Words.Tests
 
             Hint("hint_remove");
             Assert.Equal(GameStorage.StartCoints - GameStorage.RemoveLetterPrice, s.CointCount);
+
+            // A second S beside the one a hint revealed is extra too.
+            Play();
+            Find<LetterButton>().First(b => "SUN".IndexOf(b.Char) < 0).SetLetter('S');
+            Hint("hint_show");
+            Hint("hint_remove");
+            Assert.Equal("NU", new string(Find<LetterButton>().Where(Shown).Select(b => b.Char).OrderBy(c => c).ToArray()));
         }
 
         [Fact]

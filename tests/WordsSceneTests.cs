@@ -2,6 +2,7 @@ using System.Linq;
 using cocos2d;
 using Words.Classes;
 using Words.Classes.Buttons;
+using Words.Classes.Scenes;
 using Words.Utils;
 using Xunit;
 using static Words.Tests.Game;
@@ -39,6 +40,14 @@ namespace Words.Tests
 
             CCDirector.sharedDirector().replaceScene(WordsScene.scene());
             Wait(2);
+            Assert.Equal(125, GameStorage.Instance.CointCount);
+
+            // Leaving before the counter lands keeps the bonus.
+            Start(s => s.FirstLaunch = false);
+            Tap(Find<Button>().Single());
+            Wait(1.2f);
+            CCDirector.sharedDirector().replaceScene(MainScene.scene());
+            Wait(1);
             Assert.Equal(125, GameStorage.Instance.CointCount);
         }
 
