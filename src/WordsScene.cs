@@ -40,7 +40,7 @@ namespace Words
         private DateTime _lastBackPressed = DateTime.Now;
         private readonly TimeSpan delay = new TimeSpan(0, 0, 0, 1);
 
-        List<CCPoint> buttonsPoints;
+        List<CCPoint> imagePoints;
 
         public override bool init()
         {
@@ -91,7 +91,7 @@ namespace Words
             _bgSprite.addChild(_buttonNext);
 
             _labelCongrat = CCLabelTTF.labelWithString(LocalizedStrings.GetResourceString("excellent0"), new CCSize(SceneSize.width, 90), CCTextAlignment.Center, "Arial45Bold", 30, new Microsoft.Xna.Framework.Color(226, 226, 226));
-            _labelCongrat.position = new CCPoint(SceneSize.width / 2, 300 + 0);
+            _labelCongrat.position = new CCPoint(SceneSize.width / 2, 300);
             _labelCongrat.visible = false;
             _labelCongrat.scale = 1.1f;
             _bgSprite.addChild(_labelCongrat);
@@ -153,8 +153,8 @@ namespace Words
 
         public virtual void InitBackground()
         {
-            var _bgColor = CCLayerColor.layerWithColor(new ccColor4B(0, 0, 0, 255));
-            addChild(_bgColor, -1);
+            var bgColor = CCLayerColor.layerWithColor(new ccColor4B(0, 0, 0, 255));
+            addChild(bgColor, -1);
 
         }
 
@@ -201,15 +201,15 @@ namespace Words
             try
             {
                 var size = SceneSize;
-                buttonsPoints = new List<CCPoint>();
+                imagePoints = new List<CCPoint>();
                 float offsetPoint = 256f;
                 float scale = 0.95f;
-                buttonsPoints.Add(new CCPoint(size.width / 2 - offsetPoint, size.height - 90));
-                buttonsPoints.Add(new CCPoint(size.width / 2 + offsetPoint, size.height - 90));
+                imagePoints.Add(new CCPoint(size.width / 2 - offsetPoint, size.height - 90));
+                imagePoints.Add(new CCPoint(size.width / 2 + offsetPoint, size.height - 90));
                 // The lower row is offsetPoint * 2 = 512 units under the upper row; with bottom
                 // anchors, the lower pictures hang down from that line.
-                buttonsPoints.Add(new CCPoint(size.width / 2 - offsetPoint, size.height - 90 - offsetPoint * 2));
-                buttonsPoints.Add(new CCPoint(size.width / 2 + offsetPoint, size.height - 90 - offsetPoint * 2));
+                imagePoints.Add(new CCPoint(size.width / 2 - offsetPoint, size.height - 90 - offsetPoint * 2));
+                imagePoints.Add(new CCPoint(size.width / 2 + offsetPoint, size.height - 90 - offsetPoint * 2));
 
                 List<CCPoint> anchorpoints = new List<CCPoint>();
                 anchorpoints.Add(new CCPoint(0f, 1f));
@@ -217,18 +217,18 @@ namespace Words
                 anchorpoints.Add(new CCPoint(0f, 0f));
                 anchorpoints.Add(new CCPoint(1f, 0f));
 
-                for (int i = 0; i < buttonsPoints.Count; i++)
+                for (int i = 0; i < imagePoints.Count; i++)
                 {
                     var image = new ImageSprite(
                         String.Format("Images/Words/{0}/{1}", wordInfo.LevelName, i + 1),
                         i < wordInfo.AuthorList.Count ? wordInfo.AuthorList[i] : "");
                     image.anchorPoint = anchorpoints[i];
-                    image.position = buttonsPoints[i];
+                    image.position = imagePoints[i];
                     image.scale = scale;
                     image.SetScaled(false);
                     _bgSprite.addChild(image, 2);
                     _images.Add(image);
-                    image.Touched += ImageToched;
+                    image.Touched += ImageTouched;
                 } 
             }
             catch(Exception e)
@@ -295,24 +295,24 @@ namespace Words
                     {
                         if (i == 6 && j == 0)
                         {
-                            Button _helpButton = new Button(Images.HintButton, Images.HintButtonSelect, "");
-                            _helpButton.position = new CCPoint(80 + i * 80, 300 - j * 80);
-                            _helpButton.Touched += HelpButtonTouched;
-                            _helpButton.scale = 0.9f;
-                            _bgSprite.addChild(_helpButton);
-                            _helpButtons.Add(_helpButton);
+                            Button helpButton = new Button(Images.HintButton, Images.HintButtonSelect, "");
+                            helpButton.position = new CCPoint(80 + i * 80, 300 - j * 80);
+                            helpButton.Touched += HelpButtonTouched;
+                            helpButton.scale = 0.9f;
+                            _bgSprite.addChild(helpButton);
+                            _helpButtons.Add(helpButton);
                             
                         }
                         else
                         {
-                            LetterButton _letter = new LetterButton();
-                            _letter.position = new CCPoint(80 + i * 80, 300 - j * 80);
-                            _letter.SetLetter(word[ch++]);
-                            _letter.Touched += LetterButtonTouched;
-                            _letter.TouchBegin += LetterButtonTouchBegin;
-                            _letter.scale = 0.9f;
-                            _bgSprite.addChild(_letter);
-                            _letterButtons.Add(_letter);
+                            LetterButton letterButton = new LetterButton();
+                            letterButton.position = new CCPoint(80 + i * 80, 300 - j * 80);
+                            letterButton.SetLetter(word[ch++]);
+                            letterButton.Touched += LetterButtonTouched;
+                            letterButton.TouchBegin += LetterButtonTouchBegin;
+                            letterButton.scale = 0.9f;
+                            _bgSprite.addChild(letterButton);
+                            _letterButtons.Add(letterButton);
                         }
 
 
@@ -442,7 +442,7 @@ namespace Words
                 }
             }
 
-            var finded = new List<LetterButton>();
+            var found = new List<LetterButton>();
                 
 
             var removed = new List<LetterButton>();
@@ -457,7 +457,7 @@ namespace Words
                     continue;
                 foreach (var item in _letterButtons)
                 {
-                    if (item.visible && !removed.Contains(item) && !finded.Contains(item))
+                    if (item.visible && !removed.Contains(item) && !found.Contains(item))
                     {
                         if (_levelWord.IndexOf(item.Char) == -1)
                         {
@@ -466,7 +466,7 @@ namespace Words
 
                         else if (_levelWord[i] == item.Char)
                         {
-                            finded.Add(item);
+                            found.Add(item);
                             break;
                         }
                     }
@@ -477,7 +477,7 @@ namespace Words
             // shortens the search.
             foreach (var item in _letterButtons)
             {
-                if(!finded.Contains(item))
+                if(!found.Contains(item))
                     item.visible = false;
             }
                 
@@ -590,7 +590,7 @@ namespace Words
             CheckWord();
         }
 
-        private void ImageToched(ImageSprite imageSprite)
+        private void ImageTouched(ImageSprite imageSprite)
         {
             foreach (var item in _images)
             {
@@ -608,7 +608,7 @@ namespace Words
         private void CheckWord()
         {
             var win = true;
-            var fleeldLetters = 0;
+            var filledLetters = 0;
             for (int i = 0; i < _letters.Count; i++)
             {
                 if (_letters[i].Char == default(char))
@@ -616,10 +616,10 @@ namespace Words
                     win = false;
                     break;
                 }
-                fleeldLetters++;
+                filledLetters++;
             }
 
-            if (fleeldLetters == _levelWord.Length)
+            if (filledLetters == _levelWord.Length)
             {
                 for (int i = 0; i < _letters.Count; i++)
                 {
@@ -635,7 +635,7 @@ namespace Words
             {
                 Win();
             }
-            else if (fleeldLetters == _levelWord.Length)
+            else if (filledLetters == _levelWord.Length)
             {
                 Fail();
             }
@@ -838,10 +838,10 @@ namespace Words
                 GameStorage.Instance.NeedDailyBonus = false;
                 GameStorage.Instance.AppendDialyBonus();
                 runAction(CCSequence.actions(CCDelayTime.actionWithDuration(1.6f),
-                    CCCallFunc.actionWithTarget(this, (SEL_CallFunc)(() =>
+                    CCCallFunc.actionWithTarget(this, () =>
                         {
                             UpdateButtonCoint();
-                        }))));
+                        })));
             }
 
         }
@@ -907,20 +907,20 @@ namespace Words
         public static CCScene scene()
         {
             var ccScene = CCScene.node();
-            var Layer = node();
-            ccScene.addChild(Layer);
+            var layer = node();
+            ccScene.addChild(layer);
             return ccScene;
         }
 
         public static new CCLayer node()
         {
-            var t = new WordsScene();
-            if (t.init())
+            var layer = new WordsScene();
+            if (layer.init())
             {
-                return t;
+                return layer;
             }
             // Returns null when init fails, for example when base.init fails.
-            return t = null;
+            return null;
         }
 
         public override void ccTouchesBegan(List<CCTouch> touches, CCEvent event_)
